@@ -1,0 +1,119 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+/// <summary>
+/// Timing bar: the handle bounces between 0 and 1, and a click inside [min,max] scores 100 while a
+/// miss costs 1 second.
+/// </summary>
+public class HitCenter : MonoBehaviour, IPointerClickHandler
+{
+    public Slider progress;
+    public Slider timer;
+    public AC.ActionList actionList;
+
+    public Text scoreText;
+    public GameObject fill, handler;
+    public Image center;
+    public float speed = 0.003f;
+    public float min = 0.4f;
+    public float max = 0.6f;
+    public float countDown = 10f;
+    bool isStart;
+    bool isLeft;
+    int score;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    public void OnBegin()
+    {
+        this.gameObject.SetActive(true);
+        // countDown and score are not reset here, so calling OnBegin again continues from the
+        // earlier values.
+        progress.value = 1;
+        timer.value = 1;
+        isStart = true;
+        fill.SetActive(true);
+        handler.SetActive(true);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (!isStart)
+        {
+            return;
+        }
+        if (countDown > 0) { 
+            countDown -= Time.deltaTime;
+
+
+        }
+        if (countDown <= 0)
+        {
+            GlobalDataManager get = new GlobalDataManager();
+
+            get.key = "earn_money";
+
+            int a = score;
+            get.SetData(a.ToString() + "");
+            isStart =false;
+            if (actionList)
+            {
+                actionList.Interact();
+            }
+            this.gameObject.SetActive(false);
+            return;
+        }
+
+        if (progress.value >= 1)
+        {
+            isLeft = true;
+        }
+        if (progress.value <= 0)
+        {
+            isLeft = false;
+        }
+        if (isLeft)
+        {
+
+            // The step is per frame rather than scaled by time, so the bar's speed depends on
+            // frame rate.
+            progress.value -= speed;
+        }
+        else
+        {
+
+            progress.value += speed;
+        }
+
+        // The 10 here assumes the default countDown of 10; any other start value shows a wrong
+        // fill.
+        timer.value = countDown / 10;
+    }
+
+ 
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        if (!isStart)
+        {
+            return;
+        }
+
+        if (progress.value >= min && progress.value <= max)
+        {
+            score += 100;
+        }
+        else
+        {
+            // A miss shortens the round by one full second.
+            countDown -- ;
+        }
+
+        scoreText.text = score + "";
+    }
+}
