@@ -1,9 +1,7 @@
 using UnityEngine;
 
-public class TargetProxy : MonoBehaviour
+public partial class TargetProxy : MonoBehaviour
 {
-    public GameObject target;
-
     // Use this for initialization
     void Start()
     {

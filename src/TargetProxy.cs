@@ -3,10 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Swapping target here redirects every ActiveAble that uses this proxy.
 /// </summary>
-public class TargetProxy : MonoBehaviour
+public partial class TargetProxy : MonoBehaviour
 {
     public GameObject target;
-    public GameObject GetTarget(){
-        return target;
-    }
 }
