@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// dataMap is static, so its values are shared by every instance and outlive scene changes.
 /// </summary>
-public class GlobalDataManager : MonoBehaviour {
+public class GlobalDataManager : CondSource {
   private static GlobalDataManager inst;
     public string key;
     static  Dictionary<string ,string> dataMap = new Dictionary<string, string>();
@@ -48,4 +48,19 @@ public class GlobalDataManager : MonoBehaviour {
         }
         dataMap.Add(key,value);
     }
+
+  /// <summary>
+  /// As a condition source, gives the value under this instance's key.
+  /// </summary>
+  public override string GetSource() {
+    return GetData(key);
+  }
+
+  public override void OnSuccess() {
+    GlobalVariablesManager.SetTrueResult();
+  }
+
+  public override void OnFailed() {
+    GlobalVariablesManager.SetFalseResult();
+  }
 }
