@@ -66,16 +66,6 @@ public class WalletTipTranslationTests : WorldTest
         Assert.False(moneyText.moneyBg.gameObject.activeSelf);
     }
 
-    GlobalTipManager BuildTip()
-    {
-        var tip = AddInactive<GlobalTipManager>();
-        tip.bg = Add<Image>("TipBg");
-        tip.text = Add<Text>("TipText");
-        tip.text.gameObject.AddComponent<Rigidbody2D>();
-        tip.gameObject.SetActive(true);
-        return tip;
-    }
-
     [Fact]
     public void TheTipFillsKeysFromTheStoreAndFloatsUp()
     {

@@ -29,4 +29,14 @@ public abstract class WorldTest : IDisposable
         go.SetActive(false);
         return go.AddComponent<T>();
     }
+
+    protected static GlobalTipManager BuildTip()
+    {
+        var tip = AddInactive<GlobalTipManager>();
+        tip.bg = Add<UnityEngine.UI.Image>("TipBg");
+        tip.text = Add<UnityEngine.UI.Text>("TipText");
+        tip.text.gameObject.AddComponent<Rigidbody2D>();
+        tip.gameObject.SetActive(true);
+        return tip;
+    }
 }
