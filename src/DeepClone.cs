@@ -10,8 +10,10 @@ public class DeepClone : MonoBehaviour {
     }
 
     void CloneChildren(Transform parent) {
-        foreach (Transform child in parent) {
-            // Clones are added to the parent during the foreach over that parent.
+        // Only the children there before the loop are cloned; the clones join the same parent.
+        int count = parent.childCount;
+        for (int i = 0; i < count; i++) {
+            Transform child = parent.GetChild(i);
             GameObject clonedChild = Instantiate(child.gameObject);
             clonedChild.transform.SetParent(parent);
             clonedChild.name = RemoveNumbersAndDots(child.name);
@@ -19,7 +21,7 @@ public class DeepClone : MonoBehaviour {
         }
     }
   string RemoveNumbersAndDots(string name) {
-    // Removes digit runs together with an optional dot after them, so "Arm.001" becomes "Arm".
-    return System.Text.RegularExpressions.Regex.Replace(name, @"\d+(\.)?", "");
+    // Removes digit runs together with a dot on either side of them, so "Arm.001" becomes "Arm".
+    return System.Text.RegularExpressions.Regex.Replace(name, @"\.?\d+\.?", "");
   }
 }
