@@ -50,6 +50,16 @@ public class CollisionEffectController : MonoBehaviour {
       }
     }
     private void OnCollisionEnter(Collision collision) {
+      foreach (string tag in bodyPartTags) {
+        if (collision.gameObject.CompareTag(tag)) {
+          // Faces the other object as CollisionBehavior does; rev turns away from it.
+          Vector3 direction = (collision.gameObject.transform.position - transform.position).normalized;
+          targetRotation = Quaternion.LookRotation(rev ? -direction : direction);
+          lastCollisionTime = Time.time;
+          isInCollision = true;
+          return;
+        }
+      }
     }
 
     private void OnCollisionExit(Collision collision) {
