@@ -10,6 +10,7 @@ public class BakeTextureToMaterial : MonoBehaviour
 
     void Start()
     {
+        eq();
     }
 
     void eq()
