@@ -71,9 +71,9 @@ namespace AC
         }
     }
 
-    public enum GameState { Normal, Cutscene, DialogOptions, Paused }
+    public enum GameState { Normal, Paused }
 
-    public enum CursorDisplay { Always, OnlyWhenPaused, Never }
+    public enum CursorDisplay { Always, Never }
 
     public class StateHandler
     {

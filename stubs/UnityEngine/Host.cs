@@ -344,7 +344,7 @@ namespace UnityEngine
         internal static void EndFixedStep() => inFixedStep = false;
     }
 
-    public enum KeyCode { None, Space, Escape, Return, LeftArrow, RightArrow, UpArrow, DownArrow, A, B, C }
+    public enum KeyCode { Space, Escape, LeftArrow, RightArrow, UpArrow, DownArrow }
 
     /// <summary>The keyboard and mouse stand-in: the host presses a key for the next frame.</summary>
     public static class Input
@@ -369,7 +369,7 @@ namespace UnityEngine
         public static float GetAxis(string axisName) => 0f;
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log, Exception }
 
     public static class Debug
     {

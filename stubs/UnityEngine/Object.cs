@@ -52,7 +52,7 @@ namespace UnityEngine
             Host.objects.ToList().SelectMany(o => o.activeInHierarchy ? o.GetComponents<T>() : new T[0]).ToArray();
     }
 
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Cube }
 
     public sealed class GameObject : Object
     {
@@ -61,7 +61,6 @@ namespace UnityEngine
         public string tag = "Untagged";
 
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -123,7 +122,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T[] GetComponentsInChildren<T>()
@@ -155,7 +153,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public bool CompareTag(string tag) => go.CompareTag(tag);

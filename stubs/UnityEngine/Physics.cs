@@ -35,10 +35,7 @@ namespace UnityEngine
         internal void Step(float dt) => position += velocity * dt;
     }
 
-    public class Collider : Component
-    {
-        public bool isTrigger;
-    }
+    public class Collider : Component { }
 
     public class CapsuleCollider : Collider { }
 
@@ -89,7 +86,7 @@ namespace UnityEngine
         float gravity;
         int capacity = 1000;
         Particle[] particles = new Particle[0];
-        public bool isPaused { get; private set; }
+        bool paused;
 
         public MainModule main => new MainModule(this);
 
@@ -106,6 +103,6 @@ namespace UnityEngine
             System.Array.Copy(from, particles, size);
         }
 
-        public void Pause() => isPaused = true;
+        public void Pause() => paused = true;
     }
 }

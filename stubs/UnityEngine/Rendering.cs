@@ -11,9 +11,9 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2 }
     public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { LandscapeLeft = 3, AutoRotation = 5 }
 
     public class Camera : Behaviour
     {
@@ -69,8 +69,6 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public void SetPixels(Color[] colors) => pixels = (Color[])colors.Clone();
 
         /// <summary>The pixels live on the CPU side here, so there is nothing to upload.</summary>
         public void Apply() { }
@@ -135,10 +133,9 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? "" };
+            new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
     }
 
     public static class Resources
@@ -187,7 +184,6 @@ namespace UnityEngine
         public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0f;
         public void SetColor(string property, Color value) => colors[property] = value;
         public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.clear;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
     }
 
     public class Renderer : Component
@@ -299,8 +295,8 @@ namespace UnityEngine
         public static void DrawSphere(Vector3 center, float radius) { }
     }
 
-    public enum TextAlignment { Left, Center, Right }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAlignment { Left, Center }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
 
     public class TextMesh : Component
     {

@@ -26,9 +26,8 @@ namespace UnityEngine.UI
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
-        public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) => raycastTarget;
+        public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) => true;
 
         /// <summary>A quad of two triangles over the object's rect, in the graphic's colour.</summary>
         protected virtual void OnPopulateMesh(VertexHelper vh)
