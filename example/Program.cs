@@ -30,7 +30,9 @@ moneyText.bank = new GameObject("Bank").AddComponent<Image>();
 moneyText.bankBg = new GameObject("BankBg").AddComponent<Image>();
 moneyText.moneyBg = new GameObject("MoneyBg").AddComponent<Image>();
 
-new GameObject("DataStore").AddComponent<GlobalDataManager>().key = "price";
+var store = new GameObject("DataStore").AddComponent<GlobalDataManager>();
+store.key = "price";
+store.SetData("300");
 
 var tipObject = new GameObject("Tip");
 tipObject.SetActive(false);
@@ -41,7 +43,7 @@ tip.text.gameObject.AddComponent<Rigidbody2D>();
 tipObject.SetActive(true);
 
 Host.Frame(5);
-money.DecMoney(300);
+money.DecMoney(int.Parse(store.GetData("price")));
 Host.Frame(5);
 
 System.Console.WriteLine("Money shown: " + moneyText.money.text);
