@@ -77,10 +77,8 @@ public abstract class JsonSerializableBase
                                         object key = kvp.Key;
                                         object value = kvp.Value;
                                         msg += Convert.ToBase64String(Encoding.UTF8.GetBytes(key?.ToString() ?? "")) + ":" + Convert.ToBase64String(Encoding.UTF8.GetBytes(value?.ToString() ?? "")) + "\n";
-                                        // The companion is rewritten after each entry, so an empty
-                                        // dictionary leaves the previous text in place.
-                                        ff.SetValue(this, msg);
                                     }
+                                    ff.SetValue(this, msg);
                                 }
                             } else {
                                 if (d == null) {
@@ -98,8 +96,8 @@ public abstract class JsonSerializableBase
                                         string v = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(value))) + "\n";
                                         msg += str + ":" + v;
                                     }
-                                    ff.SetValue(this, msg);
                                 }
+                                ff.SetValue(this, msg);
                             }
                         }
                     }

@@ -87,10 +87,17 @@ public class PlayerDataTests : WorldTest
     public void AnExtraDataWithAnEmptyMapSavesAndLoads()
     {
         User.userData = new UserData();
-        User.userData.SetExtData(new UserExtData { name = "empty", val = 3 });
+        var full = new UserExtData { name = "empty", val = 3 };
+        full.SetMapVal("hat", "red");
+        full.SetMapVal("shoe", "blue");
+        User.userData.SetExtData(full);
         User.GetInst.isOk = true;
         User.GetInst.SaveUserData();
+        LoadThroughSceneListener();
+        Assert.Equal(2, User.userData.GetExtData("empty").mapVal.Count);
 
+        User.userData.SetExtData(new UserExtData { name = "empty", val = 3 });
+        User.GetInst.SaveUserData();
         LoadThroughSceneListener();
 
         Assert.Equal(3, User.userData.GetExtData("empty").GetVal());
