@@ -33,15 +33,13 @@ public class ParticleCollisionHandler : MonoBehaviour {
         var partcle = GetComponent<ParticleSystem>();
         var main = partcle.main;
         float rand = Random.value;
-        // Ground hits are always recorded; the stick check below still runs and its else branch
-        // then resets gravity to normal.
+        // Ground hits are always recorded and slow the particles. The random roll is taken on
+        // every hit but only matters for stick-tagged objects; a failed roll is not recorded, so
+        // the object can try again.
         if (other.CompareTag("ground")) {
             main.gravityModifier = stopGravity;
             hasHit[other] = true;
-        }
-        // The random roll is taken on every hit but only matters for stick-tagged objects; a
-        // failed roll is not recorded, so the object can try again.
-        if (other.CompareTag("stick") && rand < probability) {
+        } else if (other.CompareTag("stick") && rand < probability) {
             main.gravityModifier = normalGravity;
             hasHit[other] = true;
             // With texture off, every live particle is turned into a child object of the hit

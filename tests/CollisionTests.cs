@@ -183,6 +183,7 @@ public class CollisionTests : WorldTest
         var system = handler.gameObject.AddComponent<ParticleSystem>();
         handler.probability = 1f;
         handler.texture = false;
+        (handler.normalGravity, handler.stopGravity) = (0.03f, 0.001f);
         handler.gameObject.SetActive(true);
         var main = system.main;
         main.gravityModifier = 1f;
@@ -197,7 +198,7 @@ public class CollisionTests : WorldTest
         Host.Frame();
 
         handler.SendMessage("OnParticleCollision", ground);
-        Assert.True(system.main.gravityModifier < 1f);
+        Assert.Equal(0.001f, system.main.gravityModifier);
         handler.SendMessage("OnParticleCollision", stick);
         handler.SendMessage("OnParticleCollision", stick);
         Assert.Equal(3, stick.transform.childCount);
