@@ -63,8 +63,8 @@ public class ForceLookAtTarget : MonoBehaviour {
   }
   private Quaternion CalculateParentRotation(Quaternion desiredRotation) {
 
-    // Calculate the relative rotation between parent and child with the child locked
-    return Quaternion.Inverse(parentTransform.rotation) * desiredRotation * cameraTransform.localRotation * Quaternion.Inverse(cameraTransform.localRotation);
+    // The parent rotation that turns the child, at its local rotation, to the desired rotation
+    return desiredRotation * Quaternion.Inverse(cameraTransform.localRotation);
   }
   /// <summary>
   /// Works in camera-local space. Half the frustum height is tan(fov/2) times the distance: at 60°

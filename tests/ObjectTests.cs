@@ -163,6 +163,21 @@ public class ObjectTests : WorldTest
         look.revert = true;
         Host.Frame();
         Assert.Equal(Quaternion.identity, camera.transform.rotation);
+
+        // Turning the parent keeps the camera's own turn within it, whatever the parent's turn.
+        var rig = new GameObject("rig");
+        var child = AddInactive<ForceLookAtTarget>();
+        var childCamera = child.gameObject.AddComponent<Camera>();
+        child.transform.SetParent(rig.transform);
+        child.transform.localRotation = Quaternion.Euler(0, 90, 0);
+        child.target = target.transform;
+        child.updateParent = true;
+        child.gameObject.SetActive(true);
+        Host.Frame();
+        Assert.Equal(new Vector3(0, 0, -1), childCamera.transform.forward);
+        target.transform.position = new Vector3(10, 0, 0);
+        Host.Frame(2);
+        Assert.Equal(new Vector3(1, 0, 0), childCamera.transform.forward);
     }
 
     [Fact]
