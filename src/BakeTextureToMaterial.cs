@@ -20,7 +20,7 @@ public class BakeTextureToMaterial : MonoBehaviour
             // Assuming the target material has a shader with a property named "_Color"
             // You can modify this according to your material's shader
             Color[] pixels = textureToBake.GetPixels();
-            Color averageColor = Color.black;
+            Color averageColor = Color.clear;
             foreach (Color pixel in pixels)
             {
                 // Adds RGBA per channel; two pixels of 0.2 and 0.6 red average to 0.4.

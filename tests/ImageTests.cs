@@ -64,7 +64,7 @@ public class ImageTests : WorldTest
     {
         var texture = new Texture2D(2, 1);
         texture.SetPixel(0, 0, new Color(0.2f, 0, 0, 1));
-        texture.SetPixel(1, 0, new Color(0.6f, 0, 0, 1));
+        texture.SetPixel(1, 0, new Color(0.6f, 0, 0, 0.5f));
         var baker = Add<BakeTextureToMaterial>();
         baker.textureToBake = texture;
         baker.targetMaterial = new Material(Shader.Find("Standard"));
@@ -79,6 +79,7 @@ public class ImageTests : WorldTest
         Host.Frame();
 
         Assert.Equal(0.4f, baker.targetMaterial.GetColor("_Color").r, 5);
+        Assert.Equal(0.75f, baker.targetMaterial.GetColor("_Color").a, 5);
         Assert.Equal(Color.clear, idle.targetMaterial.GetColor("_Color"));
         Assert.Contains("Warning: Texture or target material not assigned!", logs);
         Assert.Equal(new Rect(5, 5, 10, 20), image.sprite.rect);
