@@ -155,9 +155,8 @@ public class ScreenShotV2 : MonoBehaviour
         {
             return;
         }
-        // time is never assigned here and stays 0, so this check passes whenever duration is
-        // positive. The frame index must lie inclusively between startFrame and endFrame.
-        if (time < duration && count / n >= startFrame && count / n <= endFrame)
+        // The frame index must lie inclusively between startFrame and endFrame.
+        if (curr_time < duration && count / n >= startFrame && count / n <= endFrame)
         {
             CaptureScreenshot(count / n);
         }

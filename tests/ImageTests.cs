@@ -198,6 +198,18 @@ public class ImageTests : WorldTest
         var files = Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f);
         Assert.Equal(new[] { "shot_30.png", "shot_31.png", "shot_32.png" }, files);
         Assert.All(Directory.GetFiles(folder), f => Assert.Equal(6, Decode(f).Height));
+
+        // Capture ends with the timeline: at 30 frames a second only frame 1 lies within 0.05 s.
+        string brief = Folder();
+        var shortTarget = Add<ScreetShotTarget>();
+        var v2 = Timeline(brief);
+        v2.playableDirector.duration = 0.05;
+        (v2.startFrame, v2.endFrame, v2.startOffset) = (1, 3, 7);
+        shortTarget.targets = new[] { v2 };
+        Host.Frame();
+        shortTarget.StartToTake();
+        Host.Frame(10);
+        Assert.Equal(new[] { "shot_8.png" }, Directory.GetFiles(brief).Select(Path.GetFileName));
     }
 
     [Fact]
