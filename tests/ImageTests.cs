@@ -155,6 +155,9 @@ public class ImageTests : WorldTest
         try
         {
             var manager = Add<tools.ScreenshotManager>();
+            var main = Add<Camera>("Main");
+            main.backgroundColor = new Color32(30, 90, 150, 255);
+            Add<Camera>("Back").depth = -1;
             Host.Frame();
             Input.PressKey(KeyCode.Escape);
             Host.Frame();
@@ -167,6 +170,7 @@ public class ImageTests : WorldTest
             Assert.Matches(@"Room_\d{14}\.jpg$", files[0]);
             Assert.Matches(@"Room_\d{14}\.png$", files[1]);
             Assert.All(files, f => Assert.Equal(8, Decode(f).Width));
+            Assert.Equal(new byte[] { 30, 90, 150, 255 }, Decode(files[1]).Data.Take(4));
         }
         finally { Application.persistentDataPath = persistent; }
     }

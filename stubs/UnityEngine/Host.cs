@@ -1,7 +1,7 @@
 // Stand-in for the engine's player loop (UnityEngine): the host that the example and the tests
 // call to run frames, in the engine's order: pending Start, FixedUpdate per fixed step with the
-// physics step, Update, coroutines, LateUpdate, then the end of the frame (WaitForEndOfFrame,
-// then deferred Destroy). Also Time, Input, Debug and Application.
+// physics step, Update, coroutines, LateUpdate, rendering the screen's cameras, then the end of
+// the frame (WaitForEndOfFrame, then deferred Destroy). Also Time, Input, Debug and Application.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,6 +82,7 @@ namespace UnityEngine
                 Step(c);
             }
             Call("LateUpdate");
+            foreach (var cam in Object.FindObjectsOfType<Camera>().Where(c => c.enabled && c.targetTexture == null).OrderBy(c => c.depth)) cam.Render();
             inEndOfFrame = true;
             foreach (var c in coroutines.ToList())
                 if (!c.done && c.endOfFrame && Time.frameCount >= c.readyFrame) Step(c);
