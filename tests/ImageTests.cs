@@ -165,7 +165,7 @@ public class ImageTests : WorldTest
             manager.imageFormat = tools.ScreenshotManager.ImageFormat.JPG;
             manager.TakeScreenshot();
             Host.Frame();
-            var files = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "ScreenShot")).OrderBy(f => f).ToArray();
+            var files = Directory.GetFiles(Path.Combine(Application.persistentDataPath, "ScreenShot")).OrderBy(f => Path.GetExtension(f)).ToArray();
             Assert.Equal(2, files.Length);
             Assert.Matches(@"Room_\d{14}\.jpg$", files[0]);
             Assert.Matches(@"Room_\d{14}\.png$", files[1]);
