@@ -34,8 +34,8 @@ public class AnimationGroup : MonoBehaviour
             }
         }
 
-        // An empty name is not null, so it still gets played on start.
-        if (defaultAnimation != null)
+        // A null or empty name plays nothing on start.
+        if (!string.IsNullOrEmpty(defaultAnimation))
         {
             DefaultAnimation();
         }

@@ -61,8 +61,9 @@ public class AnimationStateController : MonoBehaviour
         if (animator.GetBool("change"))
         {
             // Reads the layer's current state, so this only fires once the transition has reached
-            // a state that has played through at least once.
-            if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)
+            // the active state and it has played through at least once.
+            AnimatorStateInfo info = animator.GetCurrentAnimatorStateInfo(0);
+            if (info.IsName(activeState) && info.normalizedTime >= 1f)
             {
                 Debug.Log("changed finish");
                 // Reset the timer for the next randomization interval

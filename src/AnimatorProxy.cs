@@ -54,11 +54,8 @@ public class AnimatorProxy : MonoBehaviour
         }
 
         // Marking changing here stops Update from starting a second loop alongside the one started
-        // below.
-        if (played)
-        {
-            this.changing = true;
-        }
+        // below, also when played is only set later.
+        this.changing = true;
 
         StartCoroutine(ChangeNext());
     }

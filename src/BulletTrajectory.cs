@@ -81,6 +81,8 @@ public class BulletTrajectory : MonoBehaviour
         // Starts from the parent position if there is a parent, otherwise from where it is now.
         transform.position = transform.parent ? transform.parent.position : transform.position;
         gameObject.SetActive(true);
+        // Marks the flight as started, so Update does not launch a second one.
+        oldStatus = true;
         StartCoroutine(MoveBullet());
     }
 }

@@ -92,6 +92,13 @@ public class InertiaCollisionHandler : MonoBehaviour
         return childrenWithCapsule;
     }
 
+    // Taken before each physics step, so a collision in that step measures the step's movement.
+    void FixedUpdate()
+    {
+        lastPosition = transform.position;
+        lastRotation = transform.rotation;
+    }
+
     void Update()
     {
         
@@ -204,10 +211,10 @@ public class InertiaCollisionHandler : MonoBehaviour
         Vector3 b = Vector3.Cross(d, impulse);
 
         Vector3 t = b.normalized;
-        // Builds a pure quaternion with w = 0 from the unit axis, which represents a 180° turn
-        // about that axis.
-        Quaternion rotation = new Quaternion(t.x, t.y, t.z, 0);
-        targetRb.transform.rotation = rotation;
+        // Turns the target by maxRotation degrees about that axis from where it is; a zero axis
+        // turns nothing.
+        Quaternion rotation = Quaternion.AngleAxis(maxRotation, t);
+        targetRb.transform.rotation = rotation * targetRb.transform.rotation;
     }
 
     void StopMovementAndRotation()

@@ -9,9 +9,9 @@ public class ObjectScaler : MonoBehaviour
 
     void Start()
     {
-        // Multiplies world scale but writes local scale, so under a scaled parent the result
-        // differs; e.g. parent 2, lossy 2, factor 2 gives local 4 and world 8.
-        initialScale = transform.lossyScale;
+        // Multiplies the local scale, so the world scale is also the factor times the original
+        // under a scaled parent; e.g. parent 2, local 1, factor 2 gives local 2 and world 4.
+        initialScale = transform.localScale;
         Change();
     }
 

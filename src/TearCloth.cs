@@ -15,6 +15,10 @@ public class TearCloth : MonoBehaviour
         tearMesh = Instantiate(originalMesh); // 复制原始网格用于开裂
         skinnedMeshRenderer.sharedMesh = tearMesh; // 将开裂网格设置为裙子的网格
     }
+
+    void OnDestroy() {
+        Destroy(tearMesh);
+    }
     /// <summary>
     /// Vertices within radius of a world point are pushed outward, harder the nearer they are: at
     /// distance 0.2 with radius 0.5 the move is 0.03 units.

@@ -142,9 +142,10 @@ public class AnimationTests : WorldTest
         Assert.False(talker.animator.GetBool("talk"));
     }
 
-    [Fact]
-    public void AnAnimatorProxyLoopsBetweenItsClipsAtRandomIntervals()
+    /// <summary>Runs a proxy seeded with 7 for 10 s, played from Start or only from its second frame.</summary>
+    static (Animator body, AnimatorProxy ap, int blinks, int blinkFrames) Blinks(bool playedAtStart)
     {
+        Host.Reset();
         var body = Add<Animator>("body");
         var ap = AddInactive<AnimatorProxy>();
         ap.target = ap.gameObject.AddComponent<TargetProxy>();
@@ -155,25 +156,35 @@ public class AnimationTests : WorldTest
         ap.SetMax(2000);
         ap.SetAnimeTime(0.2f);
         ap.customSeed = 7;
-        ap.played = true;
+        ap.played = playedAtStart;
         ap.gameObject.SetActive(true);
-
-        // The waits that seed 7 gives, each followed by a 0.2 s blink.
-        UnityEngine.Random.InitState(7);
-        int expected = 0;
-        for (float t = UnityEngine.Random.Range(1000, 2000) / 1000f; t < 10f; t += 0.2f + UnityEngine.Random.Range(1000, 2000) / 1000f)
-            expected++;
 
         int blinks = 0, blinkFrames = 0;
         bool wasBlink = false;
         for (int i = 0; i < 500; i++)
         {
             Host.Frame();
+            ap.played = true;
             bool blink = In(body, "blink");
             if (blink && !wasBlink) blinks++;
             if (blink) blinkFrames++;
             wasBlink = blink;
         }
+        return (body, ap, blinks, blinkFrames);
+    }
+
+    [Fact]
+    public void AnAnimatorProxyLoopsBetweenItsClipsAtRandomIntervals()
+    {
+        // The waits that seed 7 gives, each followed by a 0.2 s blink.
+        UnityEngine.Random.InitState(7);
+        int expected = 0;
+        for (float t = UnityEngine.Random.Range(1000, 2000) / 1000f; t < 10f; t += 0.2f + UnityEngine.Random.Range(1000, 2000) / 1000f)
+            expected++;
+
+        // Played only after Start, the loop that Start began is still the only one.
+        Assert.Equal(expected, Blinks(false).blinks);
+        var (body, ap, blinks, blinkFrames) = Blinks(true);
         Assert.Equal(expected, blinks);
         Assert.InRange(blinkFrames, blinks * 9, blinks * 11);
 
@@ -194,15 +205,18 @@ public class AnimationTests : WorldTest
         controller.minTime = controller.maxTime = 1f;
         controller.gameObject.SetActive(true);
 
+        // The controller's transitions: "change" leads to the active state and its clearing back.
         var changed = new List<int>();
-        for (int i = 1; i <= 120; i++)
+        for (int i = 1; i <= 170; i++)
         {
             Host.Frame();
+            animator.Play(animator.GetBool("change") ? "active" : "def");
             if (animator.GetBool("change")) changed.Add(i);
         }
-        Assert.Equal(2, changed.Count);
+        // The default state has long looped past one cycle, yet the active one plays a whole second.
         Assert.InRange(changed[0], 51, 52);
-        Assert.InRange(changed[1], 102, 105);
+        Assert.InRange(changed.Count(i => i < 130), 49, 53);
+        Assert.InRange(changed.First(i => i >= 130), 152, 156);
 
         var missing = AddInactive<AnimationStateController>();
         missing.animator = Add<Animator>();

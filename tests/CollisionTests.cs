@@ -126,8 +126,17 @@ public class CollisionTests : WorldTest
 
         big.OnCollisionEnter(new Collision(small.GetComponent<CapsuleCollider>()));
         Assert.Equal(new Vector3(1, 0, 0), small.rb.velocity);
+        Assert.Equal(big.maxRotation, Quaternion.Angle(Quaternion.identity, small.transform.rotation), 3);
         Host.Frame();
         Assert.Equal(Vector3.zero, big.transform.localPosition);
+
+        // Back from the spawn point's right, the push goes the way it moved in its last step.
+        Host.Frame(5);
+        big.rb.velocity = new Vector3(-1, 0, 0);
+        Host.Frame();
+        big.OnCollisionEnter(new Collision(small.GetComponent<CapsuleCollider>()));
+        Assert.Equal(Vector3.zero, small.rb.velocity);
+        Assert.True(Quaternion.Angle(Quaternion.identity, small.transform.rotation) < 1f);
 
         var trigger = Handler("trigger", 1, new Vector3(5, 0, 0));
         trigger.isTrigger = true;

@@ -131,7 +131,7 @@ public class ObjectTests : WorldTest
         Assert.Equal(leader.transform.rotation, follower.transform.rotation);
         Assert.Equal(leader.transform.position, copy.transform.position);
         Assert.Equal(new Vector3(2, 2, 2), copy.transform.localScale);
-        Assert.Equal(new Vector3(4, 4, 4), scaler.transform.localScale);
+        Assert.Equal(new Vector3(4, 4, 4), scaler.transform.lossyScale);
         Assert.Equal(1.5f, balloon.transform.localScale.x, 2);
         Assert.Equal(10f, camera.depth);
 
@@ -201,6 +201,11 @@ public class ObjectTests : WorldTest
         projectile.Replay();
         Assert.True(projectile.GetComponent<Renderer>().enabled);
         Assert.Equal(Vector3.zero, projectile.transform.position);
+
+        // A replay after the flight has ended flies once, at the same speed.
+        bullet.ResetAndReplay();
+        Host.Run(1f);
+        Assert.InRange(bullet.transform.position.z, 9.5f, 10.5f);
     }
 
     [Fact]
