@@ -53,15 +53,16 @@ public class CondOperator {
     }
   }
     /// <summary>
-    /// The number path uses double.Parse on both sides and throws on text that is not a number.
+    /// The number path uses double.Parse on both sides, with a decimal point whatever the locale,
+    /// and throws on text that is not a number.
     /// Text supports only Is; any other type returns false before isNot is applied.
     /// </summary>
     private bool _Execute(string source) {
         
     bool result = false;
     if (condData.isNumber) {
-      double v1 = double.Parse(source);
-      double v2 = double.Parse(condData.val);
+      double v1 = double.Parse(source, System.Globalization.CultureInfo.InvariantCulture);
+      double v2 = double.Parse(condData.val, System.Globalization.CultureInfo.InvariantCulture);
       if (type == CondType.Is) {
         result = v1 == v2;
       } else if (type == CondType.Above) {

@@ -49,8 +49,7 @@ public abstract class JsonSerializableBase
                                         // split entries.
                                         msg2 += Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(a))) + "\n";
                                     } else {
-                                        // Null items become empty lines, which loading skips, so
-                                        // nulls are dropped.
+                                        // Null items are saved as empty strings.
                                         msg2 += (Convert.ToBase64String(Encoding.UTF8.GetBytes(a?.ToString() ?? ""))) + "\n";
                                     }
                                 }
@@ -69,8 +68,9 @@ public abstract class JsonSerializableBase
                             string msg = "";
                             object d = f.GetValue(this);
                             if (valueType.IsPrimitive || valueType == typeof(string)) {
-                                // A null dictionary leaves the companion string as it was.
+                                // A null dictionary is saved as an empty one.
                                 if (d == null) {
+                                    ff.SetValue(this, msg);
                                     continue;
                                 } else {
                                     foreach (DictionaryEntry kvp in d as IDictionary) {
@@ -82,6 +82,7 @@ public abstract class JsonSerializableBase
                                 }
                             } else {
                                 if (d == null) {
+                                    ff.SetValue(this, msg);
                                     continue;
                                 }
                                 foreach(DictionaryEntry kvp in d as IDictionary) {
@@ -104,9 +105,9 @@ public abstract class JsonSerializableBase
                 }
                 if (typeof(JsonSerializableBase).IsAssignableFrom(ft)) {
                     var i33 = f.GetValue(this) as JsonSerializableBase;
-                    // A null nested object throws here.
-                    i33.OnBeforeSerialize();
-                    string msg = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(f.GetValue(this))));
+                    // A null nested object is saved as an empty string.
+                    i33?.OnBeforeSerialize();
+                    string msg = i33 == null ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(f.GetValue(this))));
                     ff.SetValue(this, msg);
                 }
             }
@@ -136,8 +137,8 @@ public abstract class JsonSerializableBase
                     Type eleType = ft.GetGenericArguments()[0];
                     string[] ss = sv.Split('\n');
                     List<string> list = new List<string>();
-                    foreach (var s in ss) {
-                        if (s == "") continue;
+                    // Every item ends with a newline, so only the text after the last one is skipped.
+                    foreach (var s in ss.SkipLast(1)) {
                         // Bad Base64 throws and stops loading the rest of the object.
                         byte[] bs = Convert.FromBase64String(s);
                         string aa = Encoding.UTF8.GetString(bs);
@@ -258,13 +259,19 @@ public abstract class JsonSerializableBase
                             li.GetMethod("Add").Invoke(inst, new object[] { item.Key, et });
                         }
                         f.SetValue(this, inst);
-                    } else {
+                    } else if (valueType == typeof(string)) {
                         f.SetValue(this, dict);
+                    } else {
+                        var li = Activator.CreateInstance(ft) as IDictionary;
+                        foreach (var item in dict) {
+                            li[item.Key] = Convert.ChangeType(item.Value, valueType);
+                        }
+                        f.SetValue(this, li);
                     }
                 } else if (typeof(JsonSerializableBase).IsAssignableFrom(ft)) {
                     byte[] b = Convert.FromBase64String(ff.GetValue(this) as string);
-                    var a = JsonUtility.FromJson(Encoding.UTF8.GetString(b), ft) as JsonSerializableBase;
-                    a.OnAfterDeserialize();
+                    var a = b.Length == 0 ? null : JsonUtility.FromJson(Encoding.UTF8.GetString(b), ft) as JsonSerializableBase;
+                    a?.OnAfterDeserialize();
                     f.SetValue(this, a);
                 }
             }

@@ -136,7 +136,8 @@ public class PlayerDataTests : WorldTest
         [NonSerialized] public Dictionary<string, int> intMap = new Dictionary<string, int>();
         [NonSerialized] public Dictionary<string, float> floatMap = new Dictionary<string, float>();
         [NonSerialized] public Dictionary<string, bool> flagMap = new Dictionary<string, bool>();
-        public string _ints, _floats, _flags, _intMap, _floatMap, _flagMap;
+        [NonSerialized] public Dictionary<string, long> longMap = new Dictionary<string, long>();
+        public string _ints, _floats, _flags, _intMap, _floatMap, _flagMap, _longMap;
         public override void _SetUUID() { }
     }
 
@@ -146,7 +147,7 @@ public class PlayerDataTests : WorldTest
         Assert.Throws<Exception>(() => JsonSerializableBase.SerializeObject(new NoCompanion()));
         Assert.Throws<Exception>(() => JsonSerializableBase.SerializeObject(new IntKeys()));
 
-        var unsaved = new Values { ints = new List<int> { 4 }, _ints = "[]", _floats = "", _flags = "", _intMap = "", _floatMap = "", _flagMap = "" };
+        var unsaved = new Values { ints = new List<int> { 4 }, _ints = "[]", _floats = "", _flags = "", _intMap = "", _floatMap = "", _flagMap = "", _longMap = "" };
         unsaved.OnAfterDeserialize();
         Assert.Equal(new List<int> { 4 }, unsaved.ints);
 
@@ -158,6 +159,7 @@ public class PlayerDataTests : WorldTest
             intMap = new Dictionary<string, int> { ["a"] = 3 },
             floatMap = new Dictionary<string, float> { ["b"] = 0.25f },
             flagMap = new Dictionary<string, bool> { ["c"] = true },
+            longMap = new Dictionary<string, long> { ["d"] = 5000000000 },
         };
         var back = JsonSerializableBase.DeserializeObject<Values>(JsonSerializableBase.SerializeObject(v));
         Assert.Equal(new List<int> { 1, -2 }, back.ints);
@@ -166,5 +168,17 @@ public class PlayerDataTests : WorldTest
         Assert.Equal(3, back.intMap["a"]);
         Assert.Equal(0.25f, back.floatMap["b"]);
         Assert.True(back.flagMap["c"]);
+        Assert.Equal(5000000000, back.longMap["d"]);
+
+        // Maps and a nested object emptied after an earlier save come back empty, not as before.
+        var data = new TestData();
+        data.dict["a"] = 1;
+        data.test2Dict["b"] = new TestData2();
+        JsonSerializableBase.SerializeObject(data);
+        (data.dict, data.test2Dict, data.t2) = (null, null, null);
+        var emptied = JsonSerializableBase.DeserializeObject<TestData>(JsonSerializableBase.SerializeObject(data));
+        Assert.Empty(emptied.dict);
+        Assert.Empty(emptied.test2Dict);
+        Assert.Null(emptied.t2);
     }
 }
