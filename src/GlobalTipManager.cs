@@ -28,9 +28,9 @@ public class GlobalTipManager : MonoBehaviour
     void Update()
     {
         Rigidbody2D rb = text.GetComponent<Rigidbody2D>();
-        // Speed is 300 units per second scaled by the fixed timestep. The text needs a
-        // Rigidbody2D, or rb is null and this line throws.
-        Vector2 force = rb.position + new Vector2(0,1) *  300  * Time.fixedDeltaTime;
+        // Speed is 300 units per second. The text needs a Rigidbody2D, or rb is null and this
+        // line throws.
+        Vector2 force = rb.position + new Vector2(0,1) *  300  * Time.deltaTime;
         rb.MovePosition(force);
     }
     
@@ -77,6 +77,7 @@ public class GlobalTipManager : MonoBehaviour
         string result = AC.GlobalVariables.GetStringValue(GlobalVariablesManager.GL_LAST_DIALOG);
         bg.gameObject.SetActive(true);
         text.gameObject.SetActive(true);
+        text.transform.position = originPos;
         text.text = UITranslatePage.DoTranslate(result);
     }
 }

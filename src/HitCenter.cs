@@ -19,6 +19,7 @@ public class HitCenter : MonoBehaviour, IPointerClickHandler
     public float min = 0.4f;
     public float max = 0.6f;
     public float countDown = 10f;
+    float roundTime;
     bool isStart;
     bool isLeft;
     int score;
@@ -28,11 +29,18 @@ public class HitCenter : MonoBehaviour, IPointerClickHandler
         
     }
 
+    void Awake()
+    {
+        roundTime = countDown;
+    }
+
     public void OnBegin()
     {
         this.gameObject.SetActive(true);
-        // countDown and score are not reset here, so calling OnBegin again continues from the
-        // earlier values.
+        // Each round starts with the configured time and no score.
+        countDown = roundTime;
+        score = 0;
+        scoreText.text = score + "";
         progress.value = 1;
         timer.value = 1;
         isStart = true;
@@ -90,9 +98,8 @@ public class HitCenter : MonoBehaviour, IPointerClickHandler
             progress.value += speed;
         }
 
-        // The 10 here assumes the default countDown of 10; any other start value shows a wrong
-        // fill.
-        timer.value = countDown / 10;
+        // The bar shows the part of the round's time that is left.
+        timer.value = countDown / roundTime;
     }
 
  

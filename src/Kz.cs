@@ -145,6 +145,9 @@ public class Kz : MonoBehaviour
         kz = this;
         isRunning = true;
         times = 10;
+        // Each round scores from zero.
+        fens = 0;
+        Dftext.text = fens + "";
         // After the last wave, this 0.8 s delay lets the final moles finish before results are
         // written.
         countDown = 0.8f;

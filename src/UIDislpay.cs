@@ -15,8 +15,8 @@ public class UIDislpay : MonoBehaviour {
   Image image;
   Sprite sprite;
   void Start() {
-    sprite = GetComponent<Sprite>();
     image = GetComponent<Image>();
+    sprite = image ? image.sprite : null;
     // With limit set and PlayerVersion.isRiver false, the object is hidden in Start and again
     // every frame, and OnShow does nothing.
     if (limit && !PlayerVersion.isRiver) {

@@ -60,6 +60,14 @@ public class MiniGameTests : WorldTest
         Assert.Equal("2100", Stored("earn_money"));
         Assert.Equal("100", Stored("ext_money"));
         Assert.Equal(1, ended);
+
+        // A second round with no hits scores from zero.
+        kz.OnBegin();
+        Assert.Equal("0", kz.Dftext.text);
+        Host.Run(11f);
+        Assert.Equal("2000", Stored("earn_money"));
+        Assert.Equal("0", Stored("ext_money"));
+        Assert.Equal(2, ended);
     }
 
     [Fact]

@@ -86,6 +86,7 @@ public class WalletTipTranslationTests : WorldTest
         GlobalVariables.SetStringValue(GlobalVariablesManager.GL_LAST_DIALOG, "last words");
         tip.OnShowWithLastDialog();
         Assert.Equal("last words", tip.text.text);
+        Assert.Equal(y, tip.text.transform.position.y);
         tip.OnHide();
         Assert.False(tip.text.gameObject.activeSelf);
         Assert.False(tip.bg.gameObject.activeSelf);
