@@ -209,9 +209,8 @@ public class ScreenShotV2 : MonoBehaviour
         string fileName = "";
         if (prefix == null || prefix.Length<=0)
         {
-            // With no prefix the name is a timestamp to the second with no extension, so frames
-            // captured in the same second share one name.
-            fileName = DateTime.Now.ToString("yyyyMMddHHmmss");
+            // With no prefix the name is a timestamp to the second and the frame's number, as below.
+            fileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + (startOffset + frameNumber) + ".png";
         }
         else
         {
@@ -252,6 +251,7 @@ public class ScreenShotV2 : MonoBehaviour
 
 
         StartCoroutine(TakePhothBackup(imagePath, screenshot.EncodeToPNG()));
+        Destroy(screenshot);
 
     }
 
@@ -286,6 +286,8 @@ public class ScreenShotV2 : MonoBehaviour
         }
 
         compositeTexture.Apply();
+        // The comic texture takes the original's place, so the original is released.
+        Destroy(original);
         return compositeTexture;
     }
     public void StartToTake()

@@ -161,7 +161,7 @@ public class ImageTests : WorldTest
             Host.Frame();
             Input.PressKey(KeyCode.Escape);
             Host.Frame();
-            Assert.Equal(CursorDisplay.Never, KickStarter.cursorManager.cursorDisplay);
+            Assert.Equal(CursorDisplay.Always, KickStarter.cursorManager.cursorDisplay);
             manager.imageFormat = tools.ScreenshotManager.ImageFormat.JPG;
             manager.TakeScreenshot();
             Host.Frame();
@@ -214,6 +214,17 @@ public class ImageTests : WorldTest
         shortTarget.StartToTake();
         Host.Frame(10);
         Assert.Equal(new[] { "shot_8.png" }, Directory.GetFiles(brief).Select(Path.GetFileName));
+
+        // With no prefix each frame still gets its own file, numbered after the time.
+        string unnamed = Folder();
+        var plainTarget = Add<ScreetShotTarget>();
+        var plain = Timeline(unnamed);
+        plain.prefix = "";
+        plainTarget.targets = new[] { plain };
+        Host.Frame();
+        plainTarget.StartToTake();
+        Host.Frame(10);
+        Assert.Equal(new[] { "_30.png", "_31.png", "_32.png" }, Directory.GetFiles(unnamed).Select(f => Path.GetFileName(f).Substring(14)).OrderBy(f => f));
     }
 
     [Fact]

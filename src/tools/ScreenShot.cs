@@ -83,14 +83,14 @@ namespace tools
         {
             // 隐藏并恢复光标
             OnCutsceneStart();
-            OnCutsceneEnd();
 
-            // One capture per frame; framesToCapture is at least 1 after Start.
+            // One capture per frame, at its end; framesToCapture is at least 1 after Start.
             for (int i = 0; i < framesToCapture; i++)
             {
-                CaptureScreenshot(i);
                 yield return new WaitForEndOfFrame();
+                CaptureScreenshot(i);
             }
+            OnCutsceneEnd();
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace tools
 
         void CaptureScreenshot(int frameNumber)
         {
-            // Without a camera the screen is read directly, which assumes it runs at frame end.
+            // Without a camera the assigned render texture is read.
             if (captureCamera == null && texture2D == null)
             {
                 Debug.LogError("Capture camera is not set!");
@@ -157,7 +157,9 @@ namespace tools
             else
             {
                 texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGBA32, false);
+                RenderTexture.active = texture2D;
                 texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+                RenderTexture.active = null;
             }
 
             // 过滤像素
@@ -190,7 +192,7 @@ namespace tools
             {
                 if (Application.isEditor)
                 {
-                    // This folder is not created here, so the write fails if it does not exist.
+                    Directory.CreateDirectory(Application.dataPath + "/ScreenShot");
                     fullPath = Path.Combine(Application.dataPath + "/ScreenShot", fileName);
                 }
                 else
@@ -206,6 +208,7 @@ namespace tools
 
             //截图
             File.WriteAllBytes(fullPath, texture.EncodeToPNG());
+            Destroy(texture);
             Debug.Log("Screenshot saved to: " + fullPath);
         }
 
@@ -231,6 +234,8 @@ namespace tools
             }
 
             comicTexture.Apply();
+            // The comic texture takes the original's place, so the original is released.
+            Destroy(original);
             return comicTexture;
         }
 

@@ -27,7 +27,7 @@ namespace tools
 
         public void TakeScreenshot()
         {
-            // The cursor is hidden and never restored here.
+            // The cursor is hidden for this frame and shown again at its end.
             AC.KickStarter.cursorManager.cursorDisplay = AC.CursorDisplay.Never;
             string dateTime = DateTime.Now.ToString("yyyyMMddHHmmss");
             string filename = SceneManager.GetActiveScene().name + "_" + dateTime;
@@ -69,6 +69,13 @@ namespace tools
             {
                 StartCoroutine(CaptureScreenshotJPG(path));
             }
+            StartCoroutine(ShowCursor());
+        }
+
+        private IEnumerator ShowCursor()
+        {
+            yield return new WaitForEndOfFrame();
+            AC.KickStarter.cursorManager.cursorDisplay = AC.CursorDisplay.Always;
         }
 
         /// <summary>
