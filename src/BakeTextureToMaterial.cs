@@ -10,10 +10,10 @@ public class BakeTextureToMaterial : MonoBehaviour
 
     void Start()
     {
-        eq();
+        BakeAverageColor();
     }
 
-    void eq()
+    void BakeAverageColor()
     {
         if (textureToBake != null && targetMaterial != null)
         {

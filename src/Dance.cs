@@ -167,18 +167,18 @@ public class DanceChannel : MonoBehaviour
             GameObject arrowPrefab = arrowPrefabs[arrowIndex];
             GameObject arrowClone = Instantiate(arrowPrefab, transform.position, Quaternion.identity);
 
-            DanceArrow DanceArrow = arrowClone.GetComponent<DanceArrow>();
-            DanceArrow.type = arrowIndex;
-            DanceArrow.channelType = channelType;
+            DanceArrow danceArrow = arrowClone.GetComponent<DanceArrow>();
+            danceArrow.type = arrowIndex;
+            danceArrow.channelType = channelType;
 
-            arrows.Add(DanceArrow);
+            arrows.Add(danceArrow);
             arrowClone.transform.parent = gameObject.transform;
             // The clone is placed at the prefab's own position rather than the channel position,
             // so prefabs must sit at the lane's spawn point.
             arrowClone.transform.position = arrowPrefab.transform.position;
             arrowClone.transform.rotation = arrowPrefab.transform.rotation;
             arrowClone.transform.localScale = arrowPrefab.transform.localScale;
-            DanceArrow.isClone = true;
+            danceArrow.isClone = true;
             currentArrows++;
 
             float interval = Random.Range(minInterval, maxInterval);

@@ -48,23 +48,23 @@ public class InertiaCollisionHandler : MonoBehaviour
         if (capsuleColliders == null || capsuleColliders.Count == 0)
         {
             capsuleColliders = new List<Collider>(GetComponents<Collider>()); // 获取自身的胶囊碰撞体组件
-            List<CapsuleCollider> childTransforms = GetCapsuleCollidersInChildren();
+            List<CapsuleCollider> childColliders = GetCapsuleCollidersInChildren();
 
-            if(childTransforms.Count > 0)
+            if(childColliders.Count > 0)
             {
                 if(capsuleColliders == null)
                 {
                     capsuleColliders = new List<Collider>();
                 }
-                for(int ii = 0; ii < childTransforms.Count; ++ii)
+                for(int ii = 0; ii < childColliders.Count; ++ii)
                 {
                     // force is never set true in this class, so the children are not deactivated
                     // here.
                     if (force)
                     {
-                        childTransforms[ii].gameObject.SetActive(false);
+                        childColliders[ii].gameObject.SetActive(false);
                     }
-                    capsuleColliders.Add (childTransforms [ii]);
+                    capsuleColliders.Add (childColliders [ii]);
                 }
             }
         }

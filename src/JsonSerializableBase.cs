@@ -16,13 +16,13 @@ public abstract class JsonSerializableBase
     public string __uuid;
     public void OnBeforeSerialize() {
         _SetUUID();
-        FieldInfo[] i2 = this.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        FieldInfo[] fields = this.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         // Private fields of base classes are not returned here, so this duplicate check only sees
         // names visible on the runtime type.
-        if (i2.GroupBy(f => f.Name).Any(g => g.Count() > 1)) {
+        if (fields.GroupBy(f => f.Name).Any(g => g.Count() > 1)) {
             throw new Exception("父类和子类中有相同的属性名");
         }
-        foreach (var f in i2) {
+        foreach (var f in fields) {
             if (f.IsStatic || f.IsLiteral) continue;
             Type ft = f.FieldType;
             // Every non-primitive, non-string field needs its "_name" companion or saving throws.
@@ -104,10 +104,10 @@ public abstract class JsonSerializableBase
                     }
                 }
                 if (typeof(JsonSerializableBase).IsAssignableFrom(ft)) {
-                    var i33 = f.GetValue(this) as JsonSerializableBase;
+                    var nested = f.GetValue(this) as JsonSerializableBase;
                     // A null nested object is saved as an empty string.
-                    i33?.OnBeforeSerialize();
-                    string msg = i33 == null ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(f.GetValue(this))));
+                    nested?.OnBeforeSerialize();
+                    string msg = nested == null ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(f.GetValue(this))));
                     ff.SetValue(this, msg);
                 }
             }
@@ -117,8 +117,8 @@ public abstract class JsonSerializableBase
     public abstract void _SetUUID();
 
     public void OnAfterDeserialize() {
-        FieldInfo[] i2 = this.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        foreach (var f in i2) {
+        FieldInfo[] fields = this.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        foreach (var f in fields) {
             if (f.IsStatic || f.IsLiteral) continue;
             Type ft = f.FieldType;
             if (!(ft.IsPrimitive || ft == typeof(string))) {
@@ -250,13 +250,13 @@ public abstract class JsonSerializableBase
                         }
                         f.SetValue(this, il);
                     } else if (typeof(JsonSerializableBase).IsAssignableFrom(valueType)) {
-                        var li = typeof(Dictionary<,>).MakeGenericType(new Type[] { typeof(string), valueType });
-                        var inst = Activator.CreateInstance(li);
+                        var dictType = typeof(Dictionary<,>).MakeGenericType(new Type[] { typeof(string), valueType });
+                        var inst = Activator.CreateInstance(dictType);
                         foreach (var item in dict) {
                             var et = JsonUtility.FromJson(item.Value, valueType);
                             var b = et as JsonSerializableBase;
                             b.OnAfterDeserialize();
-                            li.GetMethod("Add").Invoke(inst, new object[] { item.Key, et });
+                            dictType.GetMethod("Add").Invoke(inst, new object[] { item.Key, et });
                         }
                         f.SetValue(this, inst);
                     } else if (valueType == typeof(string)) {

@@ -35,10 +35,9 @@ public class ParabolicProjectile : MonoBehaviour
 
         float verticalComponent = initialSpeed * Mathf.Sin(angle * Mathf.Deg2Rad);
 
-        Vector3 tp = unitDirection * initialSpeed * Mathf.Cos(angle * Mathf.Deg2Rad);
-        Vector3 horizontalComponent = new Vector3(tp.x, verticalComponent, tp.z);
+        Vector3 horizontalComponent = unitDirection * initialSpeed * Mathf.Cos(angle * Mathf.Deg2Rad);
 
-        return horizontalComponent;
+        return new Vector3(horizontalComponent.x, verticalComponent, horizontalComponent.z);
     }
 
     public void Replay()

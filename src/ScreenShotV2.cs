@@ -250,12 +250,12 @@ public class ScreenShotV2 : MonoBehaviour
         }
 
 
-        StartCoroutine(TakePhothBackup(imagePath, screenshot.EncodeToPNG()));
+        StartCoroutine(TakePhotoBackup(imagePath, screenshot.EncodeToPNG()));
         Destroy(screenshot);
 
     }
 
-    IEnumerator TakePhothBackup(string path, byte[] bytes)
+    IEnumerator TakePhotoBackup(string path, byte[] bytes)
     {
         // The write runs synchronously when the coroutine starts; the yield only ends the
         // coroutine.

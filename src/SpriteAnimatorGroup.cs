@@ -42,21 +42,21 @@ public class SpriteAnimator : MonoBehaviour {
             Debug.Log("final=" + sprites.Length);
             return;
         }
-        List<Sprite> passinpasin = new List<Sprite>();
+        List<Sprite> frames = new List<Sprite>();
         for (int i = 0; i < realsprites.Count; i++)
         {
             Debug.Log("ind=" + i);
-            passinpasin.Add(realsprites[i]);
+            frames.Add(realsprites[i]);
         }
         // Ping-pong: appends the middle frames in reverse without repeating either end, so frames
         // 1,2,3,4 play as 1,2,3,4,3,2.
         if (!playInOrder) {
             // 从尾部开始往前添加到新列表中（跳过开头）
             for (int i = realsprites.Count - 2; i >= 1; i--) {
-                passinpasin.Add(realsprites[i]);
+                frames.Add(realsprites[i]);
             }
         }
-        sprites = passinpasin.ToArray();
+        sprites = frames.ToArray();
         Debug.Log("final=" + sprites.Length);
     }    
      

@@ -40,24 +40,23 @@ public class UITranslatePage : MonoBehaviour
         }
     }
 
-    void DoGetChild(UITranslateLang lang, GameObject tran, List<UITranslateLine> list, List<UITranslateLines> list2)
+    void DoGetChild(UITranslateLang lang, GameObject parent, List<UITranslateLine> list, List<UITranslateLines> list2)
     {
-        int len = tran.transform.childCount;
+        int len = parent.transform.childCount;
         for (int i = 0; i < len; i++) {
-            var c = tran.transform.GetChild(i);
-            GameObject goc = c.gameObject;
+            GameObject child = parent.transform.GetChild(i).gameObject;
             // A child with children is either a whole UITranslateLines entry or a group to search
             // deeper; a UITranslateLine only counts on a childless object.
-            if (goc.transform.childCount > 0) {
-                var ug = goc.transform.gameObject.GetComponent<UITranslateLines>();
+            if (child.transform.childCount > 0) {
+                var ug = child.GetComponent<UITranslateLines>();
                 if (ug == null) {
-                    DoGetChild(lang, goc.transform.gameObject, list, list2);
+                    DoGetChild(lang, child, list, list2);
                 } else {
                     list2.Add(ug);
                 }
                 continue;
             }
-            var u = goc.transform.gameObject.GetComponent<UITranslateLine>();   
+            var u = child.GetComponent<UITranslateLine>();   
             if (u == null) continue;
             list.Add(u);
         }

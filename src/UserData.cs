@@ -40,14 +40,14 @@ public class UserData : JsonSerializableBase {
         return cloths.ContainsKey(name);
     }
     public FavoriteData GetFavoriteData(string name) {
-        if (!IsExistsFavoriteDatah(name)) {
+        if (!IsExistsFavoriteData(name)) {
             FavoriteData data = new FavoriteData();
             favoriteDatas[name] = data;
             data.name = name;
         }
         return favoriteDatas[name];
     }
-    public bool IsExistsFavoriteDatah(string name) {
+    public bool IsExistsFavoriteData(string name) {
         return favoriteDatas.ContainsKey(name);
     }
   public bool IsExistExtData(string name) {

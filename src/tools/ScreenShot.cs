@@ -134,19 +134,19 @@ namespace tools
             if (captureCamera != null)
             {
                 // 根据屏幕的分辨率创建 RenderTexture
-                RenderTexture r = new RenderTexture(Screen.width, Screen.height, 32);
-                captureCamera.targetTexture = r;
+                RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 32);
+                captureCamera.targetTexture = renderTexture;
                 texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGBA32, false);
 
                 captureCamera.Render(); // 强制相机渲染
-                RenderTexture.active = r;
+                RenderTexture.active = renderTexture;
                 texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
                 // The camera and active target are restored before the texture is released.
                 captureCamera.targetTexture = null;
 
 
                 RenderTexture.active = null;
-                Destroy(r);
+                Destroy(renderTexture);
                 // Comic style runs before filtering, so only black or white pixels then reach the
                 // colour checks.
                 if (manhua == 1)
