@@ -184,7 +184,7 @@ public class DanceChannel : MonoBehaviour
             float interval = Random.Range(minInterval, maxInterval);
             yield return new WaitForSeconds(interval);
         }
-        // This only logs a message; nothing in the shown code ends the game after it.
+        // This only logs a message; nothing in this class ends the game after it.
         yield return new WaitForSeconds(gameOverDelay);
         Debug.Log("Game Over!");
 

@@ -27,11 +27,10 @@ public class GlobalMoney : MonoBehaviour
   public void IncMoney(int value) { 
     string val = AC.GlobalVariables.GetStringValue(GlobalVariablesManager.GL_MONEY);
         int ival=  int.Parse(val);
-    int ipv = ival;
+    int before = ival;
     ival += value;
-    int inv = ival;
     UpdateMoney(ival);
-    Debug.Log("add money before=" +ipv + ",after=" + inv);
+    Debug.Log("add money before=" +before + ",after=" + ival);
 
   }
   public void IncMoneyWithParam(string param) { 
@@ -40,12 +39,11 @@ public class GlobalMoney : MonoBehaviour
     Debug.Log("this is IncMoneyWithParam  is " + v);
     string val = AC.GlobalVariables.GetStringValue(GlobalVariablesManager.GL_MONEY);
     int ival=  int.Parse(val);
-    int ipv = ival;
+    int before = ival;
     // The amount comes from the data store under key v; a missing key throws.
     ival += int.Parse(GlobalDataManager.GetInst().GetData(v));
-    int inv = ival;
     UpdateMoney(ival);
-    Debug.Log("add money before=" +ipv + ",after=" + inv);
+    Debug.Log("add money before=" +before + ",after=" + ival);
 
   }
     public bool CheckEnough(int value) {
@@ -66,11 +64,10 @@ public class GlobalMoney : MonoBehaviour
 
         string val = AC.GlobalVariables.GetStringValue(GlobalVariablesManager.GL_MONEY);
         int ival=  int.Parse(val);
-    int ipv = ival;
+    int before = ival;
     ival -= value;
-    int inv = ival;
         UpdateMoney(ival);
-    Debug.Log("inc money before=" +ipv + ",after=" + inv);
+    Debug.Log("inc money before=" +before + ",after=" + ival);
 
   }
 

@@ -62,12 +62,11 @@ public class HitCenter : MonoBehaviour, IPointerClickHandler
         }
         if (countDown <= 0)
         {
-            GlobalDataManager get = new GlobalDataManager();
+            GlobalDataManager data = new GlobalDataManager();
 
-            get.key = "earn_money";
+            data.key = "earn_money";
 
-            int a = score;
-            get.SetData(a.ToString() + "");
+            data.SetData(score.ToString());
             isStart =false;
             if (actionList)
             {

@@ -35,9 +35,7 @@ public abstract class JsonSerializableBase
                 if (ft.IsGenericType) {
                     if (ft.GetGenericTypeDefinition() == typeof(List<>) || ft.GetGenericTypeDefinition() == typeof(Dictionary<,>)) {
                         if (ft.GetGenericTypeDefinition() == typeof(List<>)) {
-                            Type eleType = ft.GetGenericArguments()[0];
-                            Type t2 = typeof(List<>).MakeGenericType(new Type[] { eleType });
-                            var obj = Convert.ChangeType(f.GetValue(this), t2) as ICollection;
+                            var obj = f.GetValue(this) as ICollection;
                             string msg2 = "";
                             if (obj != null && obj.Count > 0) {
                                 foreach (var a in obj) {

@@ -180,20 +180,18 @@ public class Kz : MonoBehaviour
                 countDown -= Time.deltaTime;
                 return;
             }
-            GlobalDataManager get = new GlobalDataManager();
+            GlobalDataManager data = new GlobalDataManager();
 
-            get.key = "earn_money";
+            data.key = "earn_money";
 
             // earn_money gets the score plus a flat 2000, while ext_money gets the score alone.
-            int a = fens + 2000;
-            get.SetData(a.ToString() + "");
+            data.SetData((fens + 2000).ToString());
 
 
-            get = new GlobalDataManager();
-            get.key = "ext_money";
+            data = new GlobalDataManager();
+            data.key = "ext_money";
 
-           a = fens;
-            get.SetData(a.ToString() + "");
+            data.SetData(fens.ToString());
 
             progress.value = 0;
 
@@ -211,11 +209,11 @@ public class Kz : MonoBehaviour
         List<int> r = new List<int>();
 
         // rd is not used after this point.
-        int rd = System.Convert.ToInt32(UnityEngine.Random.Range(0, 3));
+        int rd = UnityEngine.Random.Range(0, 3);
         int sj = this.sj();
         r.Add(sj);
 
-        int k = System.Convert.ToInt32(UnityEngine.Random.Range(0, 1000));
+        int k = UnityEngine.Random.Range(0, 1000);
 
         // sj2 is always drawn, even when no second mole is added, so sj3 also avoids that unused
         // value.
@@ -231,7 +229,7 @@ public class Kz : MonoBehaviour
 
 
         // About 60% of waves add a second mole and about 40% add a third, each checked separately.
-        if (System.Convert.ToInt32(UnityEngine.Random.Range(0, 1000)) > 600)
+        if (UnityEngine.Random.Range(0, 1000) > 600)
         {
             int sj3 = this.sj();
             while (sj3 == sj || sj3 == sj2)
@@ -323,9 +321,7 @@ public class Kz : MonoBehaviour
     public int sj()
     {
         // The integer Random.Range excludes the top, giving 0 to 8, so ima needs 9 cells.
-        int sjs = System.Convert.ToInt32(UnityEngine.Random.Range(0, 9));
-
-        this.sjs = sjs;
+        sjs = UnityEngine.Random.Range(0, 9);
         return sjs;
     }
 }

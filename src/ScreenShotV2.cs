@@ -114,7 +114,7 @@ public class ScreenShotV2 : MonoBehaviour
         {
             oldScale = Time.timeScale;
             Time.timeScale = 0f;
-            // n is only ever set to 2 in the shown code, so this branch does not run unless n is
+            // n is only ever set to 2 in this class, so this branch does not run unless n is
             // changed elsewhere.
             if (n == 1)
             {

@@ -124,7 +124,7 @@ public class SoundManager : MonoBehaviour
         {
             return 1;
         }
-        return 1 * Mathf.Pow(10, decimalPoints-1);
+        return Mathf.Pow(10, decimalPoints-1);
     }
     public void PlayOneShot(string name)
     {

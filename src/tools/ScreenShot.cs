@@ -104,9 +104,9 @@ namespace tools
             float g1 = g;
             if (isInt == true) //设置的数为0-255
             {
-                r1 = 1.0f * r / (byte)255; //byte最大 255 10进制
-                g1 = 1.0f * g / (byte)255;
-                b1 = 1.0f * b / (byte)255;
+                r1 = r / 255; //byte最大 255 10进制
+                g1 = g / 255;
+                b1 = b / 255;
             }
             // Alpha filtering drops pixels at or below a, regardless of colour.
             if ((alphaFilter == true && pixel.a <= a)
