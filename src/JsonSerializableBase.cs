@@ -28,8 +28,8 @@ public abstract class JsonSerializableBase
             // Every non-primitive, non-string field needs its "_name" companion or saving throws.
             if (!(ft.IsPrimitive || ft == typeof(string))) {
                 string name = "_" + f.Name;
-                FieldInfo ff = this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (ff == null) {
+                FieldInfo companion = this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (companion == null) {
                     throw new Exception("类 " + this.GetType().Name + " 的属性 " + f.Name + " 没有实现 string " + name + " 这个属性");
                 }
                 if (ft.IsGenericType) {
@@ -52,7 +52,7 @@ public abstract class JsonSerializableBase
                                     }
                                 }
                             }
-                            ff.SetValue(this, msg2);
+                            companion.SetValue(this, msg2);
                             continue;
                         }
                         if (ft.GetGenericTypeDefinition() == typeof(Dictionary<,>)) {
@@ -68,7 +68,7 @@ public abstract class JsonSerializableBase
                             if (valueType.IsPrimitive || valueType == typeof(string)) {
                                 // A null dictionary is saved as an empty one.
                                 if (d == null) {
-                                    ff.SetValue(this, msg);
+                                    companion.SetValue(this, msg);
                                     continue;
                                 } else {
                                     foreach (DictionaryEntry kvp in d as IDictionary) {
@@ -76,11 +76,11 @@ public abstract class JsonSerializableBase
                                         object value = kvp.Value;
                                         msg += Convert.ToBase64String(Encoding.UTF8.GetBytes(key?.ToString() ?? "")) + ":" + Convert.ToBase64String(Encoding.UTF8.GetBytes(value?.ToString() ?? "")) + "\n";
                                     }
-                                    ff.SetValue(this, msg);
+                                    companion.SetValue(this, msg);
                                 }
                             } else {
                                 if (d == null) {
-                                    ff.SetValue(this, msg);
+                                    companion.SetValue(this, msg);
                                     continue;
                                 }
                                 foreach(DictionaryEntry kvp in d as IDictionary) {
@@ -96,7 +96,7 @@ public abstract class JsonSerializableBase
                                         msg += str + ":" + v;
                                     }
                                 }
-                                ff.SetValue(this, msg);
+                                companion.SetValue(this, msg);
                             }
                         }
                     }
@@ -106,7 +106,7 @@ public abstract class JsonSerializableBase
                     // A null nested object is saved as an empty string.
                     nested?.OnBeforeSerialize();
                     string msg = nested == null ? "" : Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonUtility.ToJson(f.GetValue(this))));
-                    ff.SetValue(this, msg);
+                    companion.SetValue(this, msg);
                 }
             }
         }
@@ -121,12 +121,12 @@ public abstract class JsonSerializableBase
             Type ft = f.FieldType;
             if (!(ft.IsPrimitive || ft == typeof(string))) {
                 string name = "_" + f.Name;
-                FieldInfo ff = this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (ff == null) {
+                FieldInfo companion = this.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (companion == null) {
                     throw new Exception("类 " + this.GetType().Name + " 的属性 " + f.Name + " 没有实现 string " + name + " 这个属性");
                 }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) {
-                   var sv = ff.GetValue(this) as string;
+                   var sv = companion.GetValue(this) as string;
                     // "[]" marks an unsaved list and leaves the field as it is; an empty string
                     // yields an empty list.
                     if (sv == "[]") {
@@ -193,7 +193,7 @@ public abstract class JsonSerializableBase
                         f.SetValue(this, li);
                     }
                 } else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(Dictionary<,>)) {
-                    var sv = ff.GetValue(this) as string;
+                    var sv = companion.GetValue(this) as string;
                     
                     Type[] ts = ft.GetGenericArguments();
                     Type valueType = ts[1];
@@ -267,7 +267,7 @@ public abstract class JsonSerializableBase
                         f.SetValue(this, li);
                     }
                 } else if (typeof(JsonSerializableBase).IsAssignableFrom(ft)) {
-                    byte[] b = Convert.FromBase64String(ff.GetValue(this) as string);
+                    byte[] b = Convert.FromBase64String(companion.GetValue(this) as string);
                     var a = b.Length == 0 ? null : JsonUtility.FromJson(Encoding.UTF8.GetString(b), ft) as JsonSerializableBase;
                     a?.OnAfterDeserialize();
                     f.SetValue(this, a);
