@@ -30,8 +30,8 @@ public class ParticleCollisionHandler : MonoBehaviour {
 
         if (hasHit.ContainsKey(other)) return;
         Debug.Log("this is onhit " + other.name);
-        var particle = GetComponent<ParticleSystem>();
-        var main = particle.main;
+        var particleSystem = GetComponent<ParticleSystem>();
+        var main = particleSystem.main;
         float rand = Random.value;
         // Ground hits are always recorded and slow the particles. The random roll is taken on
         // every hit but only matters for stick-tagged objects; a failed roll is not recorded, so
@@ -45,8 +45,8 @@ public class ParticleCollisionHandler : MonoBehaviour {
             // With texture off, every live particle is turned into a child object of the hit
             // object at the particle's world position.
             if (!texture) {
-                ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particle.main.maxParticles];
-                int numParticles = particle.GetParticles(particles);
+                ParticleSystem.Particle[] particles = new ParticleSystem.Particle[particleSystem.main.maxParticles];
+                int numParticles = particleSystem.GetParticles(particles);
 
                 for (int i = 0; i < numParticles; i++) {
                     GameObject obj = null;
@@ -74,7 +74,7 @@ public class ParticleCollisionHandler : MonoBehaviour {
                 }
                 // Writes back the unchanged particle array, so the particles keep flying after
                 // their copies are made.
-                particle.SetParticles(particles, numParticles);
+                particleSystem.SetParticles(particles, numParticles);
             } else {
                 main.gravityModifier = stopGravity;
             }
